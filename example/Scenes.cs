@@ -62,7 +62,7 @@ public static class Scenes
 		return f;
 	}
 
-	// a flying projectile prefab: the rocket's particles, and the rocket
+	// a flying projectile prefab: the rocket's particles, and the rocket (it flies on through what it hits, then bursts)
 	static GameObject projectile(Weapons.Type type, int damage, float lifetime, float speed, GameObject particle)
 	{
 		GameObject go = new GameObject(type.ToString());
@@ -74,6 +74,7 @@ public static class Scenes
 		w.lifetime = lifetime;
 		w.speed = speed;
 		w.particle = particle;
+		w.disappearOnHit = particle == null;
 		return Engine.prefab(go);
 	}
 
@@ -93,6 +94,17 @@ public static class Scenes
 		return Engine.prefab(go);
 	}
 
+	// a guard's light: a child that turns on its own
+	static GameObject light(GameObject guard)
+	{
+		GameObject go = new GameObject("light");
+		go.transform.parent = guard.transform;
+		go.AddComponent<LightBase>();
+		go.AddComponent<Light>();
+		go.AddComponent<AILightDetectColor>();
+		return go;
+	}
+
 	// mapGenTest's guard: walks by force, looks through its light
 	static GameObject guard()
 	{
@@ -103,30 +115,21 @@ public static class Scenes
 		go.AddComponent<AIfollowOnDetect>();
 		go.AddComponent<AIFireOnDetect>();
 		arm(go);
-		GameObject light = new GameObject("light");
-		light.transform.parent = go.transform;
-		light.AddComponent<LightBase>();
-		light.AddComponent<Light>();
-		light.AddComponent<AILightDetectColor>();
-		light.AddComponent<AIdetect>().isChildDetector = true;
+		light(go).AddComponent<AIdetect>().isChildDetector = true;
 		return Engine.prefab(go);
 	}
 
 	// level02's guard: turns to its motion
 	static GameObject turningGuard()
 	{
-		GameObject go = body("Guard", 24, 0f, 4);
+		GameObject go = body("Guard", 24, 10f, 4);
 		go.AddComponent<WaypointPather>();
 		go.AddComponent<AIPatrol>().speed = 90f;
 		go.AddComponent<RotateToMovement>().enableOnDetected = false;
 		go.AddComponent<AIdetect>();
 		go.AddComponent<AIFireOnDetect>();
 		arm(go);
-		GameObject light = new GameObject("light");
-		light.transform.parent = go.transform;
-		light.AddComponent<LightBase>();
-		light.AddComponent<Light>();
-		light.AddComponent<AILightDetectColor>();
+		light(go);
 		return Engine.prefab(go);
 	}
 

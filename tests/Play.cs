@@ -22,10 +22,30 @@ public static class Play
 			Engine.frame();
 	}
 
+	// holds an axis for some frames, then lets it go
+	public static void hold(string axis, float value, int count)
+	{
+		Engine.setAxis(axis, value);
+		frames(count);
+		Engine.setAxis(axis, 0f);
+	}
+
 	public static GameObject[] named(string name)
 	{
 		return Engine.objects.Where(go => go.name == name).ToArray();
 	}
 
+	public static T[] all<T>() where T : Component
+	{
+		return Engine.objects.Select(go => go.GetComponent<T>()).Where(c => c != null).ToArray();
+	}
+
 	public static GameObject player { get { return GameState.Instance.Player; } }
+
+	// aims the mouse from the screen's middle (the player) toward a point
+	public static void aim(Vector3 at)
+	{
+		Vector3 d = at - player.transform.position;
+		Engine.setMouse(400f + d.x * 100f, 300f + d.y * 100f);
+	}
 }

@@ -276,6 +276,7 @@ public class JobTests
 		Vector2 velocity = chaser.GetComponent<Rigidbody2D>().velocity.normalized;
 		Assert.InRange(velocity.x * toPlayer.x + velocity.y * toPlayer.y, 0.9f, 1f);
 		Assert.Contains(Play.all<Weapons>(), w => w.parent == chaser);
+		Assert.Equal(0, Engine.errors);
 		Play.load("level02");
 		System.Func<float, Vector2, float> angle = (z, d) => (z - Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg + 540f) % 360f - 180f;
 		Transform[] guards = Play.all<RotateToMovement>().Select(r => r.transform).ToArray();
@@ -384,7 +385,7 @@ public class JobTests
 		Engine.setAxis("Fire1", 1f);
 		Play.frames(1);
 		Assert.True(car.position.y > before.y);
-		Assert.Equal("menu", Engine.level);
+		Assert.Equal(("menu", 0), (Engine.level, Engine.errors));
 		Play.load("ending");
 		Play.frames(30 * 60);
 		Assert.Equal("menu", Engine.level);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -120,6 +121,7 @@ namespace UnityEngine
 	{
 		internal List<Component> components = new List<Component>();
 		internal bool kept;
+		static Dictionary<string, Type> componentTypes = new Dictionary<string, Type>();
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
@@ -152,15 +154,12 @@ namespace UnityEngine
 		// by class name, as Unity 4 allowed
 		public Component AddComponent(string className)
 		{
-			foreach(Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				foreach(Type type in assembly.GetTypes())
-				{
-					if(type.Name == className && type.IsSubclassOf(typeof(Component)))
-						return addComponent(type, true);
-				}
-			}
-			throw new UnityException("No component class " + className);
+			Type type;
+			if(!componentTypes.TryGetValue(className, out type))
+				componentTypes[className] = type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == className && t.IsSubclassOf(typeof(Component)));
+			if(type == null)
+				throw new UnityException("No component class " + className);
+			return addComponent(type, true);
 		}
 
 		public T GetComponent<T>() where T : Component

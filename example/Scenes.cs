@@ -25,8 +25,7 @@ public static class Scenes
 		go.AddComponent<SpriteRenderer>().sprite = blank(size);
 		go.AddComponent<Rigidbody2D>().drag = drag;
 		go.AddComponent<BoxCollider2D>();
-		if(maxHP > 0)
-			go.AddComponent<Health>().maxHP = maxHP;
+		go.AddComponent<Health>().maxHP = maxHP;
 		return go;
 	}
 

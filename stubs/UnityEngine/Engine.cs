@@ -250,8 +250,6 @@ namespace UnityEngine
 			foreach(Component c in go.components.ToArray())
 				call(c, "OnDestroy");
 			go.destroyed = true;
-			foreach(Component c in go.components)
-				c.destroyed = true;
 			objects.Remove(go);
 			if(go.transform.parent != null)
 				go.transform.parent.children.Remove(go.transform);
@@ -265,11 +263,7 @@ namespace UnityEngine
 					call(c, "OnApplicationQuit");
 			}
 			foreach(GameObject go in objects)
-			{
 				go.destroyed = true;
-				foreach(Component c in go.components)
-					c.destroyed = true;
-			}
 			objects.Clear();
 			pending.Clear();
 			drawn.Clear();

@@ -17,8 +17,14 @@ namespace UnityEngine
 	{
 		static int count;
 		internal readonly int id = ++count;
-		internal bool destroyed;
+		bool destroyedFlag;
 		string objectName = "";
+
+		internal virtual bool destroyed
+		{
+			get { return destroyedFlag; }
+			set { destroyedFlag = value; }
+		}
 
 		public virtual string name
 		{
@@ -198,6 +204,9 @@ namespace UnityEngine
 			get { return gameObject.name; }
 			set { gameObject.name = value; }
 		}
+
+		// gone with its object
+		internal override bool destroyed { get { return gameObject.destroyed; } }
 
 		// what Unity does when the component is added (Reset, Awake)
 		internal virtual void awake()

@@ -67,7 +67,7 @@ public static class Program
 		foreach(GameObject go in Engine.objects)
 		{
 			gs = gs ?? go.GetComponent<GameState>();
-			if(go.GetComponent<MonoBehaviour>() == null && go.collider2D == null && go.GetComponent<Rigidbody2D>() == null)
+			if(go.GetComponent<MonoBehaviour>() == null && go.collider2D == null && go.GetComponent<Rigidbody2D>() == null && go.GetComponent<AudioSource>() == null)
 			{
 				others++;
 				continue;
@@ -81,6 +81,15 @@ public static class Program
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			if(sr != null && sr.sprite != null && sr.sprite.name != "")
 				text += " sprite " + sr.sprite.name;
+			if(go.transform.rotation.eulerAngles.z != 0)
+				text += " rotation " + go.transform.rotation.eulerAngles.z.ToString("F0");
+			if(sr != null && sr.color.a < 1)
+				text += " alpha " + sr.color.a.ToString("F2");
+			foreach(AudioSource audio in go.GetComponents<AudioSource>())
+			{
+				if(audio.isPlaying)
+					text += " plays " + audio.clip.name;
+			}
 			Console.WriteLine(text);
 		}
 		Console.WriteLine("  and " + others + " other objects (tiles)");

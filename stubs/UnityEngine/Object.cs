@@ -178,6 +178,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>() where T : Component
+		{
+			return components.OfType<T>().ToArray();
+		}
+
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 
 		public static GameObject FindGameObjectWithTag(string tag)

@@ -89,7 +89,7 @@ public static class Scenes
 		PlayerControl control = go.AddComponent<PlayerControl>();
 		control.speed = 2f;
 		control.coinPrefab = Engine.prefab(coin);
-		arm(go).weaponDamage[0] = 2;
+		arm(go).weaponDamage[0] = 3;
 		return Engine.prefab(go);
 	}
 

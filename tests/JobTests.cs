@@ -336,7 +336,7 @@ public class JobTests
 		while(rocket != null)
 			Play.frames(1);
 		Assert.Equal(8, Play.named("bullet(Clone)").Length);
-		Assert.Equal(0, Engine.errors);
+		Assert.Equal(("level03", 0), (Engine.level, Engine.errors));
 	}
 
 	[Fact]

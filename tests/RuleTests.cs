@@ -190,4 +190,22 @@ public class RuleTests
 		Assert.Equal(count, Engine.objects.Count);
 		Assert.Equal(0, Engine.errors);
 	}
+
+	[Fact]
+	public void TheBossCannotReachLevel3sExitKeyInItsNookButThePlayerCan()
+	{
+		Play.load("level03");
+		Engine.setAxis("Horizontal", -1f);
+		Play.hold("Vertical", 1f, 120);
+		Assert.Equal("menu", Engine.level);
+		Play.load("level03");
+		Rigidbody2D boss = Play.all<AIBoss01>().Single().rigidbody2D;
+		Vector3 key = Play.all<ObjectiveKey>().Single().transform.position;
+		for(int i = 0; i < 180; i++)
+		{
+			boss.velocity = ((Vector2)(key - boss.transform.position)).normalized * 2f;
+			Play.frames(1);
+		}
+		Assert.Equal("level03", Engine.level);
+	}
 }

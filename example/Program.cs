@@ -81,8 +81,9 @@ public static class Program
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			if(sr != null && sr.sprite != null && sr.sprite.name != "")
 				text += " sprite " + sr.sprite.name;
-			if(go.transform.rotation.eulerAngles.z != 0)
-				text += " rotation " + go.transform.rotation.eulerAngles.z.ToString("F0");
+			float rotation = go.transform.rotation.eulerAngles.z;
+			if(rotation != 0)
+				text += " rotation " + rotation.ToString("F0");
 			if(sr != null && sr.color.a < 1)
 				text += " alpha " + sr.color.a.ToString("F2");
 			foreach(AudioSource audio in go.GetComponents<AudioSource>())

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: 2D physics with axis-aligned boxes, no gravity, no rotation (not Unity's code).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -56,16 +57,7 @@ namespace UnityEngine
 
 		static List<Collider2D> colliders()
 		{
-			List<Collider2D> all = new List<Collider2D>();
-			foreach(GameObject go in Engine.objects)
-			{
-				foreach(Component c in go.components)
-				{
-					if(c is Collider2D)
-						all.Add((Collider2D)c);
-				}
-			}
-			return all;
+			return Engine.objects.SelectMany(go => go.GetComponents<Collider2D>()).ToList();
 		}
 
 		// bodies move by their velocity, one axis at a time, never into a solid they did not overlap; then triggers

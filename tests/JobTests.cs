@@ -44,6 +44,15 @@ public class JobTests
 		Assert.Equal("d", Play.all<ObjectiveDoor>().Single().objective);
 		Assert.Equal(new[] { "d", "x" }, Play.all<ObjectiveKey>().Select(k => k.objective).OrderBy(o => o));
 		Assert.Equal(0, Engine.errors);
+		// a blank line among the header lines of a map file is passed over
+		string map = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Maps", "map7_");
+		System.IO.File.WriteAllText(map + "waypoint.txt", "a b\n\nb a\n#\na b\n");
+		System.IO.File.WriteAllText(map + "entities.txt", "g a b\n\n#\n0 g\n");
+		System.IO.File.WriteAllText(map + "warps.txt", "w 1 1\n\n#\nw\n");
+		System.IO.File.WriteAllText(map + "doorkey.txt", "k o\n\n#\nk\n");
+		new WorldGen().initialize(7, Play.player, Play.all<WaypointPather>()[0].gameObject, null);
+		Assert.Equal(("waypoint_a", "ab", "o"), (Play.named("waypoint_b").Last().GetComponent<Waypoint>().adjacentWaypoints.Single().name, string.Concat(Play.all<WaypointPather>().Last().waypoints), Play.all<ObjectiveKey>().Last().objective));
+		Assert.Single(Play.named("warp_0_0"));
 		Play.load("level03");
 		Transform boss = Play.all<AIBoss01>().Single().transform;
 		Assert.Equal((3.84f, -0.96f), (boss.position.x, boss.position.y));
@@ -258,7 +267,11 @@ public class JobTests
 		Assert.Equal((true, Color.yellow), (eyes[1].SoundDetected, lights[1].color));
 		Play.frames(15);
 		Assert.Equal((true, Color.red), (eyes[0].Detected, lights[0].color));
-		Play.frames(200);
+		// a coin thrown far from it does not hold its hearing
+		Engine.setMouse(0f, 300f);
+		Play.hold("Fire2", 1f, 1);
+		Assert.Single(Play.all<CoinThrown>());
+		Play.frames(199);
 		Assert.Equal((true, Color.yellow), (eyes[1].SoundDetected, lights[1].color));
 		Play.frames(30);
 		Assert.Equal((false, Color.white), (eyes[1].SoundDetected, lights[1].color));
@@ -352,6 +365,7 @@ public class JobTests
 		Assert.Equal(player.position.x, camera.position.x, 3);
 		Assert.Equal(player.position.y, camera.position.y, 3);
 		Assert.Equal(-10f, camera.position.z);
+		Assert.Equal(new Vector3(), offset);
 		Assert.Equal(offset, circle.position - player.position);
 		Assert.Equal(0, Engine.errors);
 	}

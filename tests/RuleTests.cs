@@ -149,10 +149,10 @@ public class RuleTests
 		Application.Quit();
 		GameState gs = GameState.Instance;
 		wall(0f, 0f, 2f, 6f);
-		string[] names = { "a", "b", "c" };
-		Vector3[] places = { new Vector3(-2f, 4.5f, 0f), new Vector3(2f, 4.5f, 0f), new Vector3(2f, 0f, 0f) };
+		string[] names = { "a", "b", "c", "d" };
+		Vector3[] places = { new Vector3(-2f, 4.5f, 0f), new Vector3(2f, 4.5f, 0f), new Vector3(2f, 0f, 0f), new Vector3(2f, -5f, 0f) };
 		Waypoint[] waypoints = names.Select(n => new GameObject("waypoint_" + n).AddComponent<Waypoint>()).ToArray();
-		for(int i = 0; i < 3; i++)
+		for(int i = 0; i < 4; i++)
 		{
 			waypoints[i].waypointName = names[i];
 			waypoints[i].transform.position = places[i];
@@ -165,13 +165,50 @@ public class RuleTests
 		guard.AddComponent<AIPatrol>().speed = 120f;
 		Play.frames(1);
 		Assert.Equal(new[] { "waypoint_a", "waypoint_b", "waypoint_c" }, gs.getPathToWaypoint(guard, waypoints[2].gameObject).Select(w => w.name));
+		// seen from here the dead end d is nearer than b: the path stops at it
+		GameObject spot = new GameObject();
+		spot.transform.position = new Vector3(-2.5f, -1f, 0f);
+		Assert.Equal(new[] { "waypoint_d", "waypoint_c" }, gs.getPathToWaypoint(spot, waypoints[2].gameObject).Select(w => w.name));
+		// a and b lie at the same distance
+		spot.transform.position = new Vector3(0f, 4.5f, 0f);
+		Assert.Contains(gs.getClosestVisibleWaypoint(spot).name, new[] { "waypoint_a", "waypoint_b" });
 		Play.frames(70);
 		Assert.True(pather.offPath);
 		Assert.InRange(guard.transform.position.x, -1.3f, -1.25f);
-		Play.frames(600);
+		// on its way back from a to b, it is stuck under the wall where it sees no waypoint; once it sees d, it goes there and on to c, not by b
+		while(guard.transform.position.x < 0f)
+			Play.frames(1);
+		GameObject corner = wall(0.6f, -3.3f, 0.2f, 1f);
+		guard.transform.position = new Vector3(0.25f, -3.25f, 0f);
+		Play.frames(31);
+		Object.Destroy(corner);
+		float highest = guard.transform.position.y;
+		for(int i = 0; i < 600; i++)
+		{
+			Play.frames(1);
+			highest = System.Math.Max(highest, guard.transform.position.y);
+		}
+		Assert.InRange(highest, -3.25f, 0.1f);
 		Assert.False(pather.offPath);
 		Assert.True((guard.transform.position - places[2]).magnitude < 0.1f);
 		Assert.Equal(0, Engine.errors);
+	}
+
+	[Fact]
+	public void TheBossInRocketFormMovesOnAfterACharge()
+	{
+		Application.Quit();
+		GameState.Instance.registerPlayer(body(0f, 2f, 0.2f, "Player"));
+		GameObject go = body(0f, 0f, 0.5f);
+		go.GetComponent<Rigidbody2D>().drag = 10f;
+		go.AddComponent<Health>().destroyOnDeath = false;
+		AIBoss01 boss = go.AddComponent<AIBoss01>();
+		Play.frames(1);
+		boss.OnDeath();
+		boss.OnDeath();
+		// in 30 s it strafes at least nine times, and after a strafe it charges six times in ten
+		Play.frames(30 * 60);
+		Assert.True(go.GetComponent<Rigidbody2D>().velocity.magnitude > 0.001f);
 	}
 
 	[Fact]

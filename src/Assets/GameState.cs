@@ -212,8 +212,13 @@ public class GameState : MonoBehaviour
 				adjacentWaypoints.Remove(toRemove);
 			}
 
-			//add to the path the adjacent waypoint closes to the entity
-			pathToWaypoint.Add(getClosestWaypointInList(entity, adjacentWaypoints));
+			//add to the path the adjacent waypoint closes to the entity, and stop at a dead end
+			GameObject closestAdjacent = getClosestWaypointInList(entity, adjacentWaypoints);
+			if(closestAdjacent == null)
+			{
+				break;
+			}
+			pathToWaypoint.Add(closestAdjacent);
 		}
 
 		pathToWaypoint.Reverse();
@@ -247,7 +252,8 @@ public class GameState : MonoBehaviour
 	private SortedList<float, GameObject> getSSDistanceWaypoints(Vector3 position)
 	{
 		ICollection<GameObject> Waypoints = getAllWaypoints();
-		SortedList<float,GameObject> SSDistanceWaypoints = new SortedList<float, GameObject>();
+		//the comparer never calls two distances equal, so waypoints at the same distance are all kept
+		SortedList<float,GameObject> SSDistanceWaypoints = new SortedList<float, GameObject>(Comparer<float>.Create((a, b) => a > b ? 1 : -1));
 		float distance;
 		
 		foreach(GameObject waypoint in Waypoints)

@@ -39,6 +39,7 @@ public class WaypointPather : MonoBehaviour
 				offPath = true;
 				onWaypoint = false;
 				closestVisibleWaypoint = null;
+				pathToCurrent = null;
 				frozenCounter = 0;
 			}
 		}
@@ -96,7 +97,9 @@ public class WaypointPather : MonoBehaviour
 			{
 				GameObject closestWaypoint = gs.getClosestVisibleWaypoint(gameObject);
 				closestVisibleWaypoint = closestWaypoint;
-				direction = closestVisibleWaypoint.transform.position - transform.position;
+				//none in sight: keep going and look again next frame
+				if(closestVisibleWaypoint != null)
+					direction = closestVisibleWaypoint.transform.position - transform.position;
 			}
 			else if(!onWaypoint)
 			{

@@ -150,6 +150,7 @@ public class AIBoss01 : MonoBehaviour {
 			else{
 				switch(currentMForm)
 				{
+				case MovementForms.CHARGE:
 				case MovementForms.WALK_TO_PLAYER:
 					modeTimer = 1f;
 					directionSet = false;

@@ -95,22 +95,15 @@ public class AIdetect : MonoBehaviour {
 			}
 			soundDetected = true;
 			soundTime = soundDetTime;
-		}else if(gs.coin != null){
-			CoinThrown coinThrown = gs.coin.GetComponent<CoinThrown>();
-			if(!coinThrown.isInAir)
+		}else if(gs.coin != null && !gs.coin.GetComponent<CoinThrown>().isInAir && (gs.coin.transform.position - transform.position).magnitude < coinDetectRadius){
+			//a lying coin near enough
+			if(!soundDetected)
 			{
-				Vector3 directionToCoin = gs.coin.transform.position - transform.position;
-				if(directionToCoin.magnitude < coinDetectRadius)
-				{
-					if(!soundDetected)
-					{
-						BroadcastMessage("OnSoundDetect");
-						SendMessageUpwards("OnCoinDetect");
-					}
-					soundDetected = true;
-					soundTime = soundDetTime;
-				}
+				BroadcastMessage("OnSoundDetect");
+				SendMessageUpwards("OnCoinDetect");
 			}
+			soundDetected = true;
+			soundTime = soundDetTime;
 		}else{
 			if(soundTime != 0 && !detected)
 			{

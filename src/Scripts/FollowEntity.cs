@@ -17,8 +17,8 @@ public class FollowEntity : MonoBehaviour {
 		if(setTargetAsParent)
 		{
 			Vector3 newPos = transform.position;
-			newPos.x = 0;
-			newPos.y = 0;
+			newPos.x = targetT.position.x;
+			newPos.y = targetT.position.y;
 			transform.position = newPos;
 			transform.parent = targetT;
 		}

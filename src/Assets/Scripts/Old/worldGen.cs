@@ -169,13 +169,13 @@ public class WorldGen {
 			for(j=0; j < lines.Length; j++) {
 				line = lines[j];
 
-				if(line[0] == '#') {
+				if(line.Length > 0 && line[0] == '#') {
 					j++;
 					break;
 				}
 
 				if(line.Length == 0 || line[0] == "\n"[0] || line[0] == "\r"[0]) {
-					i++;
+					continue;
 				} else {
 					edges.Add(new List<char>());
 					string[] parts = line.Split(' ');
@@ -277,7 +277,7 @@ public class WorldGen {
 			for(; j < lines.Length; j++) {
 				line = lines[j];
 
-				if(line[0] == "#"[0]) {
+				if(line.Length > 0 && line[0] == "#"[0]) {
 					j++;
 					break;
 				}
@@ -365,6 +365,9 @@ public class WorldGen {
 			j = 0;
 			for(; j < lines.Length; j++) {
 				line = lines[j];
+
+				if(line.Length == 0 || line[0] == "\n"[0] || line[0] == "\r"[0])
+					continue;
 
 				if(line[0] == "#"[0]) {
 					j++;
@@ -465,6 +468,9 @@ public class WorldGen {
 			j = 0;
 			for(; j < lines.Length; j++) {
 				line = lines[j];
+
+				if(line.Length == 0 || line[0] == "\n"[0] || line[0] == "\r"[0])
+					continue;
 
 				if(line[0] == "#"[0]) {
 					j++;

@@ -151,7 +151,7 @@ public class GameState : MonoBehaviour
 	//and also whether or not the there are no obstructions (walls) between the waypoint and the entity
 	public GameObject getClosestVisibleWaypoint(GameObject entity)
 	{
-		IList<GameObject> waypointList = getSSDistanceWaypoints(entity.transform.position).Values;
+		IList<GameObject> waypointList = getWaypointsByDistance(entity.transform.position).Values;
 
 		foreach(GameObject waypoint in waypointList)
 		{
@@ -169,18 +169,18 @@ public class GameState : MonoBehaviour
 	{
 		RaycastHit2D[] hits = Physics2D.LinecastAll(new Vector2(entity.transform.position.x, entity.transform.position.y), new Vector2(waypoint.transform.position.x, waypoint.transform.position.y));
 		
-		bool isVisible = false;
+		bool isBlocked = false;
 
 		foreach (RaycastHit2D hit in hits)
 		{
 			if(hit.collider.gameObject != entity && hit.collider.gameObject != waypoint)
 			{
-				isVisible = true;
+				isBlocked = true;
 				break;
 			}
 		}
 
-		return !isVisible;
+		return !isBlocked;
 	}
 
 	//given an entity object and a waypoint that said entity wants to get to, returns a list of waypoints, from the closest
@@ -249,20 +249,20 @@ public class GameState : MonoBehaviour
 
 	//Internally used method
 	//Returns a sorted list from least distance to greatest distance from an object and a waypoint
-	private SortedList<float, GameObject> getSSDistanceWaypoints(Vector3 position)
+	private SortedList<float, GameObject> getWaypointsByDistance(Vector3 position)
 	{
 		ICollection<GameObject> Waypoints = getAllWaypoints();
 		//the comparer never calls two distances equal, so waypoints at the same distance are all kept
-		SortedList<float,GameObject> SSDistanceWaypoints = new SortedList<float, GameObject>(Comparer<float>.Create((a, b) => a > b ? 1 : -1));
+		SortedList<float,GameObject> sortedWaypoints = new SortedList<float, GameObject>(Comparer<float>.Create((a, b) => a > b ? 1 : -1));
 		float distance;
 		
 		foreach(GameObject waypoint in Waypoints)
 		{
 			distance = (waypoint.transform.position - position).magnitude;
-			SSDistanceWaypoints.Add(distance, waypoint);
+			sortedWaypoints.Add(distance, waypoint);
 		}
 
-		return SSDistanceWaypoints;
+		return sortedWaypoints;
 	}
 	
 /* =========================================================

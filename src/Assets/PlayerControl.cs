@@ -4,7 +4,7 @@ public class PlayerControl : MonoBehaviour
 {
 	public float speed = 5f;
 	public float maxVelocity = 10f;
-	public const float soundMulitplier = 1.84f;
+	public const float soundMultiplier = 1.84f;
 	public bool useForce = false;
 	private Rigidbody2D playerRigidbody2D;
 	private Animator animator;
@@ -67,7 +67,7 @@ public class PlayerControl : MonoBehaviour
 			}
 		}
 
-		gs.playerSound = direction.magnitude * soundMulitplier;
+		gs.playerSound = direction.magnitude * soundMultiplier;
 		
 		if(useForce)
 		{
@@ -95,8 +95,8 @@ public class PlayerControl : MonoBehaviour
 		{
 			gs.coin = (GameObject) Instantiate(coinPrefab, transform.position, Quaternion.identity);
 			CoinThrown ct = gs.coin.GetComponent<CoinThrown>();
-			Vector2 temp = new Vector2(Input.mousePosition.x - Screen.width / 2f, Input.mousePosition.y - Screen.height / 2f);
-			ct.direction = temp.normalized;
+			Vector2 mouseOffset = new Vector2(Input.mousePosition.x - Screen.width / 2f, Input.mousePosition.y - Screen.height / 2f);
+			ct.direction = mouseOffset.normalized;
 		}
 	}
 

@@ -111,12 +111,12 @@ public class WaypointPather : MonoBehaviour
 			}
 			else if(pathToCurrent == null)
 			{
-				List<GameObject> temp = gs.getPathToWaypoint(gameObject, gs.getWaypoint(waypoints[currentWaypoint]));
+				List<GameObject> pathToWaypoint = gs.getPathToWaypoint(gameObject, gs.getWaypoint(waypoints[currentWaypoint]));
 				pathToCurrent = new Queue<GameObject>();
 				
-				foreach(GameObject path in temp)
+				foreach(GameObject waypoint in pathToWaypoint)
 				{
-					pathToCurrent.Enqueue(path);
+					pathToCurrent.Enqueue(waypoint);
 				}
 				
 				direction = pathToCurrent.Peek().transform.position - transform.position;

@@ -104,7 +104,7 @@ public class AIBoss01 : MonoBehaviour {
 					moveToPlayer(-1f);
 					break;
 				case MovementForms.STRAFE:
-					strafeSidewaysR(2f);
+					strafeSideways(2f);
 					break;
 				}
 			}
@@ -143,7 +143,7 @@ public class AIBoss01 : MonoBehaviour {
 					moveToPlayer(3f);
 					break;
 				case MovementForms.STRAFE:
-					strafeSidewaysR(1.2f);
+					strafeSideways(1.2f);
 					break;
 				}
 			}
@@ -196,7 +196,7 @@ public class AIBoss01 : MonoBehaviour {
 	 * Produces a behaviour denoising the strafe in a perpendicular direction to the vector of this entity's location and the player's.
 	 * Parameter: multiplier on speed
 	 */
-	private void strafeSidewaysR(float speedBoost)
+	private void strafeSideways(float speedBoost)
 	{
 		if(!directionSet)
 		{

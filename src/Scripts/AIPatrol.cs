@@ -63,9 +63,9 @@ public class AIPatrol : MonoBehaviour {
 			{
 				rigidbody2D.velocity = pather.getDirection() * speed * Time.deltaTime;
 			}else{
-				Vector3 target = pather.getDirection() * speed * Time.deltaTime * 2600;
-				rigidbody2D.AddForce(target);
-				setAnimatorDirection(target.normalized);
+				Vector3 force = pather.getDirection() * speed * Time.deltaTime * 2600;
+				rigidbody2D.AddForce(force);
+				setAnimatorDirection(force.normalized);
 			}
 		}else if(aidetect.Detected)
 		{

@@ -84,12 +84,12 @@ public class WeaponFactory : MonoBehaviour {
 		if(aipatrol != null) {
 			newGameObject.transform.rotation = aipatrol.lightRotation;
 		} else if(gameObject == gs.Player) {
-			Vector2 origin = new Vector2(Input.mousePosition.x - Screen.width/2f, Input.mousePosition.y - Screen.height/2f);
-			newGameObject.transform.rotation = Quaternion.Euler(0,0,Mathf.Atan2(origin.y, origin.x)*180/Mathf.PI);
+			Vector2 mouseOffset = new Vector2(Input.mousePosition.x - Screen.width/2f, Input.mousePosition.y - Screen.height/2f);
+			newGameObject.transform.rotation = Quaternion.Euler(0,0,Mathf.Atan2(mouseOffset.y, mouseOffset.x)*180/Mathf.PI);
 		} else if(GetComponent<AIBoss01>() != null && gs.Player != null && gs.Player.GetComponent<Health>() != null && !gs.Player.GetComponent<Health>().isDead) {
 			Vector3 diff = gs.Player.transform.position - transform.position;
-			Vector3 diff2 = new Vector3(-diff.y, diff.x);
-			newGameObject.transform.position = transform.position + diff.normalized * offset[id].y - diff2.normalized * offset[id].x;
+			Vector3 diffPerpendicular = new Vector3(-diff.y, diff.x);
+			newGameObject.transform.position = transform.position + diff.normalized * offset[id].y - diffPerpendicular.normalized * offset[id].x;
 			newGameObject.transform.rotation = Quaternion.Euler(0,0,Mathf.Atan2(diff.y, diff.x)*180/Mathf.PI);
 		}
 

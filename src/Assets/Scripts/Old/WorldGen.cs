@@ -227,8 +227,8 @@ public class WorldGen {
 
 				waypointLink.adjacentWaypoints = new List<GameObject>();
 
-				foreach(char i3 in edges[i]) {
-					waypointLink.adjacentWaypoints.Add(waypoints[i3]);
+				foreach(char adjacentLabel in edges[i]) {
+					waypointLink.adjacentWaypoints.Add(waypoints[adjacentLabel]);
 				}
 			}
 		}
@@ -324,16 +324,16 @@ public class WorldGen {
 								}
 							} else if(movementPath.ContainsKey(line[i])) {
 								GameObject patrollingCh = (GameObject) Object.Instantiate(patrollingEnemy, new Vector3((float)x*cellsize/100.0f, -(float)y*cellsize/100.0f), Quaternion.identity);
-								WaypointPather path = patrollingCh.GetComponent<WaypointPather>();
-								if(path != null) {
-									List<string> waypointsInParent = new List<string>();
-									foreach(char i4 in movementPath[line[i]]) {
-										GameObject waypoint = waypoints[i4];
+								WaypointPather pather = patrollingCh.GetComponent<WaypointPather>();
+								if(pather != null) {
+									List<string> waypointNames = new List<string>();
+									foreach(char waypointLabel in movementPath[line[i]]) {
+										GameObject waypoint = waypoints[waypointLabel];
 										Waypoint waypointLink = waypoint.GetComponent<Waypoint>();
-										waypointsInParent.Add(waypointLink.waypointName);
+										waypointNames.Add(waypointLink.waypointName);
 									}
-									path.waypoints = waypointsInParent;
-									path.cycle = cycleNeeded.Contains(line[i]);
+									pather.waypoints = waypointNames;
+									pather.cycle = cycleNeeded.Contains(line[i]);
 								}
 							}
 						}
@@ -352,12 +352,12 @@ public class WorldGen {
 		int scaledHeight = y;
 
 		//-------------------------
-		// create migration paths for NPC characters
+		// create warps for the player
 		//-------------------------
-		TextAsset migratingFile = (TextAsset) Resources.Load(assetName + "_warps");
+		TextAsset warpFile = (TextAsset) Resources.Load(assetName + "_warps");
 
-		if(migratingFile != null) {
-			string[] lines = migratingFile.text.Split("\n"[0]);
+		if(warpFile != null) {
+			string[] lines = warpFile.text.Split("\n"[0]);
 			SortedDictionary<char, List<int>> warpLinks = new SortedDictionary<char, List<int>>();
 
 			//-------------------
@@ -395,13 +395,13 @@ public class WorldGen {
 						continue;
 					} else {
 						if(line[x] != " "[0]) {
-							GameObject blocker = new GameObject("warp_" + x + "_" + y);
-							blocker.transform.position = new Vector3((float)x*cellsize/100.0f + cellsize/2f/100.0f, -(float)y*cellsize/100.0f + cellsize/2f/100.0f);
-							BoxCollider2D colBox = blocker.AddComponent<BoxCollider2D>();
+							GameObject warpObject = new GameObject("warp_" + x + "_" + y);
+							warpObject.transform.position = new Vector3((float)x*cellsize/100.0f + cellsize/2f/100.0f, -(float)y*cellsize/100.0f + cellsize/2f/100.0f);
+							BoxCollider2D colBox = warpObject.AddComponent<BoxCollider2D>();
 							colBox.size = new Vector2(cellsize/100.0f,cellsize/100.0f);
 							colBox.isTrigger = true;
 
-							Warp warp = blocker.AddComponent<Warp>();
+							Warp warp = warpObject.AddComponent<Warp>();
 							warp.newCoordinates = new Vector2(warpLinks[line[x]][0]*cellsize/100.0f, (-(scaledHeight-warpLinks[line[x]][1])+2)*cellsize/100.0f);
 						}
 					}
@@ -490,14 +490,14 @@ public class WorldGen {
 						x++;
 					} else {
 						if(line[i] != " "[0]) {
-							GameObject door = new GameObject();
-							door.transform.position = new Vector3((float)x*cellsize/100.0f + cellsize/2f/100.0f, -(float)y*cellsize/100.0f + cellsize/2f/100.0f);
-							SpriteRenderer spriteRend = door.AddComponent<SpriteRenderer>();
+							GameObject doorKey = new GameObject();
+							doorKey.transform.position = new Vector3((float)x*cellsize/100.0f + cellsize/2f/100.0f, -(float)y*cellsize/100.0f + cellsize/2f/100.0f);
+							SpriteRenderer spriteRend = doorKey.AddComponent<SpriteRenderer>();
 							spriteRend.sprite = keySprite;
 							spriteRend.material = gs.SpriteMaterialNL;
-							BoxCollider2D colBox = door.AddComponent<BoxCollider2D>();
+							BoxCollider2D colBox = doorKey.AddComponent<BoxCollider2D>();
 							colBox.isTrigger = true;
-							ObjectiveKey objKey = door.AddComponent<ObjectiveKey>();
+							ObjectiveKey objKey = doorKey.AddComponent<ObjectiveKey>();
 							objKey.objective = keyList[line[i]].ToString();
 						}
 						

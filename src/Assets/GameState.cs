@@ -251,12 +251,11 @@ public class GameState : MonoBehaviour
 	//Returns a sorted list from least distance to greatest distance from an object and a waypoint
 	private SortedList<float, GameObject> getWaypointsByDistance(Vector3 position)
 	{
-		ICollection<GameObject> Waypoints = getAllWaypoints();
 		//the comparer never calls two distances equal, so waypoints at the same distance are all kept
 		SortedList<float,GameObject> sortedWaypoints = new SortedList<float, GameObject>(Comparer<float>.Create((a, b) => a > b ? 1 : -1));
 		float distance;
 		
-		foreach(GameObject waypoint in Waypoints)
+		foreach(GameObject waypoint in getAllWaypoints())
 		{
 			distance = (waypoint.transform.position - position).magnitude;
 			sortedWaypoints.Add(distance, waypoint);

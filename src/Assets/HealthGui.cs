@@ -39,7 +39,7 @@ public class HealthGui : MonoBehaviour
 		}
 		else
 		{
-			ratio = (float)health.HP / (float)health.maxHP;
+			ratio = (float)health.HP / health.maxHP;
 		}
 
 		healthBar.width = ratio * 60f;

@@ -95,8 +95,7 @@ public class WaypointPather : MonoBehaviour
 		{
 			if(!onWaypoint && closestVisibleWaypoint == null)
 			{
-				GameObject closestWaypoint = gs.getClosestVisibleWaypoint(gameObject);
-				closestVisibleWaypoint = closestWaypoint;
+				closestVisibleWaypoint = gs.getClosestVisibleWaypoint(gameObject);
 				//none in sight: keep going and look again next frame
 				if(closestVisibleWaypoint != null)
 					direction = closestVisibleWaypoint.transform.position - transform.position;

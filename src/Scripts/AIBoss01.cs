@@ -200,7 +200,7 @@ public class AIBoss01 : MonoBehaviour {
 	{
 		if(!directionSet)
 		{
-			strafeRight = Random.value > 0.5f ? true : false;
+			strafeRight = Random.value > 0.5f;
 			directionSet = true;
 		}
 	

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class WorldGen {
-	public void initialize(int level, GameObject player, GameObject patrollingEnemy, GameObject Boss) {
+	public void initialize(int level, GameObject player, GameObject patrollingEnemy, GameObject boss) {
 		GameState gs = GameState.Instance;
 		
 		// what file to load
@@ -317,10 +317,10 @@ public class WorldGen {
 					} else {
 						if(line[i] != " "[0]) {
 							if(line[i] == "0"[0]) {
-								GameObject playerCh = (GameObject) Object.Instantiate(player, new Vector3((float)x*cellsize/100.0f, -(float)y*cellsize/100.0f), Quaternion.identity);
+								Object.Instantiate(player, new Vector3((float)x*cellsize/100.0f, -(float)y*cellsize/100.0f), Quaternion.identity);
 							} else if(line[i] == "B"[0]) {
-								if(Boss != null) {
-									GameObject boss = (GameObject) Object.Instantiate(Boss, new Vector3((float)x*cellsize/100.0f, -(float)y*cellsize/100.0f), Quaternion.identity);
+								if(boss != null) {
+									Object.Instantiate(boss, new Vector3((float)x*cellsize/100.0f, -(float)y*cellsize/100.0f), Quaternion.identity);
 								}
 							} else if(movementPath.ContainsKey(line[i])) {
 								GameObject patrollingCh = (GameObject) Object.Instantiate(patrollingEnemy, new Vector3((float)x*cellsize/100.0f, -(float)y*cellsize/100.0f), Quaternion.identity);

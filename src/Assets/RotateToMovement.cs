@@ -21,7 +21,7 @@ public class RotateToMovement : MonoBehaviour
 				if(!enableOnDetected || aidetect.Detected)
 				{
 					float angle = Mathf.Atan2(rigidbody2D.velocity.y, rigidbody2D.velocity.x);
-					Quaternion targetRotation = Quaternion. AngleAxis(angle * 180 / Mathf.PI, Vector3.forward);
+					Quaternion targetRotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, Vector3.forward);
 					transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 0.2f); // this 0.2f value we can adjust
 				}
 			}

@@ -150,7 +150,7 @@ public class AIPatrol : MonoBehaviour {
 		
 		if(!aidetect.Detected && vel.magnitude!=0)
 		{
-			lightBase.transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(vel.y, vel.x)*180/Mathf.PI);
+			lightBase.transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(vel.y, vel.x)*Mathf.Rad2Deg);
 		}
 		
 		if(vel.magnitude <= 0.0001)
@@ -165,14 +165,14 @@ public class AIPatrol : MonoBehaviour {
 	{
 		hurtTime = hurtTimeout;
 		Vector3 directionToPlayer = gs.Player.transform.position - transform.position;
-		nextQuaternion = Quaternion.Euler(0, 0, Mathf.Atan2(directionToPlayer.y, directionToPlayer.x)*180/Mathf.PI);
+		nextQuaternion = Quaternion.Euler(0, 0, Mathf.Atan2(directionToPlayer.y, directionToPlayer.x)*Mathf.Rad2Deg);
 		nextQuaternionSet = true;
 	}
 	
 	public void OnCoinDetect()
 	{
 		Vector3 directionToCoin = gs.coin.transform.position - transform.position;
-		nextQuaternion = Quaternion.Euler(0, 0, Mathf.Atan2(directionToCoin.y, directionToCoin.x)*180/Mathf.PI);
+		nextQuaternion = Quaternion.Euler(0, 0, Mathf.Atan2(directionToCoin.y, directionToCoin.x)*Mathf.Rad2Deg);
 		nextQuaternionSet = true;
 	}
 }

@@ -117,7 +117,7 @@ public class AIdetect : MonoBehaviour {
 			}
 		}
 		
-		float rotation = Mathf.Atan2(direction.y, direction.x)*180/Mathf.PI;
+		float rotation = Mathf.Atan2(direction.y, direction.x)*Mathf.Rad2Deg;
 
 		RaycastHit2D[] hits = Physics2D.RaycastAll(source,direction.normalized);
 		

@@ -45,7 +45,7 @@ public class AIfollowOnDetect : MonoBehaviour {
 			
 			if(lightBase!=null)
 			{
-				float rotation = Mathf.Atan2(d.y, d.x)*180/Mathf.PI;
+				float rotation = Mathf.Atan2(d.y, d.x)*Mathf.Rad2Deg;
 				lightBase.transform.rotation = Quaternion.Lerp(lightBase.transform.rotation, Quaternion.Euler(0, 0, rotation), 0.1f);
 			}
 		}

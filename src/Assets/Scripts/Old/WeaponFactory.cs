@@ -85,12 +85,12 @@ public class WeaponFactory : MonoBehaviour {
 			newGameObject.transform.rotation = aipatrol.lightRotation;
 		} else if(gameObject == gs.Player) {
 			Vector2 mouseOffset = new Vector2(Input.mousePosition.x - Screen.width/2f, Input.mousePosition.y - Screen.height/2f);
-			newGameObject.transform.rotation = Quaternion.Euler(0,0,Mathf.Atan2(mouseOffset.y, mouseOffset.x)*180/Mathf.PI);
+			newGameObject.transform.rotation = Quaternion.Euler(0,0,Mathf.Atan2(mouseOffset.y, mouseOffset.x)*Mathf.Rad2Deg);
 		} else if(GetComponent<AIBoss01>() != null && gs.Player != null && gs.Player.GetComponent<Health>() != null && !gs.Player.GetComponent<Health>().isDead) {
 			Vector3 diff = gs.Player.transform.position - transform.position;
 			Vector3 diffPerpendicular = new Vector3(-diff.y, diff.x);
 			newGameObject.transform.position = transform.position + diff.normalized * offset[id].y - diffPerpendicular.normalized * offset[id].x;
-			newGameObject.transform.rotation = Quaternion.Euler(0,0,Mathf.Atan2(diff.y, diff.x)*180/Mathf.PI);
+			newGameObject.transform.rotation = Quaternion.Euler(0,0,Mathf.Atan2(diff.y, diff.x)*Mathf.Rad2Deg);
 		}
 
 		// the object must be named "projectile" to collide against other projectiles

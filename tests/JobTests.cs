@@ -7,7 +7,7 @@ using Xunit;
 public class JobTests
 {
 	[Fact]
-	public void J01MainMenuDrawsTitleAndLoadsEachLevelOrQuits()
+	public void MainMenuDrawsTitleAndLoadsEachLevelOrQuits()
 	{
 		string[] levels = { "Level 1", "mapGenTest", "Level 2", "level02", "Level 3", "level03" };
 		for(int i = 0; i < levels.Length; i += 2)
@@ -29,7 +29,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J02LevelIsBuiltFromItsMapFiles()
+	public void LevelIsBuiltFromItsMapFiles()
 	{
 		Play.load("mapGenTest");
 		SpriteRenderer[] tiles = Play.all<SpriteRenderer>().Where(sr => sr.name.StartsWith("layer")).ToArray();
@@ -60,7 +60,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J03AxesWalkSneakAndMakeNoise()
+	public void AxesWalkSneakAndMakeNoise()
 	{
 		Play.load("mapGenTest");
 		Transform player = Play.player.transform;
@@ -88,7 +88,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J04Fire1ShootsTowardTheMouseAtItsCooldownAndHits()
+	public void Fire1ShootsTowardTheMouseAtItsCooldownAndHits()
 	{
 		Play.load("level03");
 		Play.hold("Horizontal", 1f, 25);
@@ -108,7 +108,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J05ACoinFliesLiesThenGoesAndANearGuardTurnsToIt()
+	public void ACoinFliesLiesThenGoesAndANearGuardTurnsToIt()
 	{
 		Play.load("mapGenTest");
 		GameState gs = GameState.Instance;
@@ -130,7 +130,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J06DamageThenAHitCooldownWithFlickerAndTheBarFollows()
+	public void DamageThenAHitCooldownWithFlickerAndTheBarFollows()
 	{
 		Play.load("mapGenTest");
 		Health health = Play.player.GetComponent<Health>();
@@ -147,7 +147,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J07ThePlayersDeathClearsTheStateAndReturnsToTheMenu()
+	public void ThePlayersDeathClearsTheStateAndReturnsToTheMenu()
 	{
 		Play.load("mapGenTest");
 		Play.player.GetComponent<Health>().damage(10);
@@ -159,7 +159,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J08EscapeTogglesPauseAndItsButtonsCloseItOrQuit()
+	public void EscapeTogglesPauseAndItsButtonsCloseItOrQuit()
 	{
 		Play.load("mapGenTest");
 		GameState gs = GameState.Instance;
@@ -188,7 +188,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J09AKeySetsItsObjectiveGoesWithItsSoundAndItsDoorOpens()
+	public void AKeySetsItsObjectiveGoesWithItsSoundAndItsDoorOpens()
 	{
 		Play.load("mapGenTest");
 		ObjectiveKey key = Play.all<ObjectiveKey>().Single(k => k.objective == "d");
@@ -206,18 +206,18 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10SettingTheExitObjectiveReturnsToTheMenu()
+	public void SettingTheExitObjectiveReturnsToTheMenu()
 	{
 		Play.load("level02");
 		Engine.setAxis("Horizontal", 1f);
 		Play.frames(120);
-		// as in J07, the scripts still running in that frame may throw on the cleared state
+		// as when the player dies, the scripts still running in that frame may throw on the cleared state
 		Assert.Equal("menu", Engine.level);
 		Assert.Empty(GameState.Instance.getAllWaypoints());
 	}
 
 	[Fact]
-	public void J11ThePlayerSteppingOnAWarpIsMovedToItsDestination()
+	public void ThePlayerSteppingOnAWarpIsMovedToItsDestination()
 	{
 		Play.load("mapGenTest");
 		Engine.setAxis("Vertical", -1f);
@@ -228,7 +228,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12GuardsWalkTheirWaypointsAndFindTheirWayBack()
+	public void GuardsWalkTheirWaypointsAndFindTheirWayBack()
 	{
 		Play.load("mapGenTest");
 		GameState gs = GameState.Instance;
@@ -255,7 +255,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13GuardsSeeHearAndFeelAndTheirLightShowsIt()
+	public void GuardsSeeHearAndFeelAndTheirLightShowsIt()
 	{
 		Play.load("mapGenTest");
 		AIdetect[] eyes = Play.all<WaypointPather>().OrderBy(p => !p.cycle).Select(p => p.GetComponentInChildren<AIdetect>()).ToArray();
@@ -279,7 +279,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14GuardsChaseShootTurnToNoisesAndHurtFaceTheirWayAndScan()
+	public void GuardsChaseShootTurnToNoisesAndHurtFaceTheirWayAndScan()
 	{
 		Play.load("mapGenTest");
 		GameObject chaser = Play.all<WaypointPather>().Single(p => p.cycle).gameObject;
@@ -316,7 +316,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15TheBossWakesFightsInThreeFormsAndItsMusicComesAndGoes()
+	public void TheBossWakesFightsInThreeFormsAndItsMusicComesAndGoes()
 	{
 		Play.load("level03");
 		AudioSource music = Play.named("Main Camera")[0].GetComponent<AudioSource>();
@@ -353,7 +353,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16TheCameraFollowsThePlayerAndTheSoundCircleRidesWithIt()
+	public void TheCameraFollowsThePlayerAndTheSoundCircleRidesWithIt()
 	{
 		Play.load("mapGenTest");
 		Transform player = Play.player.transform;
@@ -371,7 +371,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J17ALampFlickersAtRandom()
+	public void ALampFlickersAtRandom()
 	{
 		Play.load("mapGenTest");
 		SpriteRenderer lamp = Play.named("Lamp")[0].GetComponent<SpriteRenderer>();
@@ -381,7 +381,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J18TheEndingAnimatesDrivesAndReturnsToTheMenu()
+	public void TheEndingAnimatesDrivesAndReturnsToTheMenu()
 	{
 		Play.load("ending");
 		SpriteRenderer scientist = Play.named("Scientist")[0].GetComponent<SpriteRenderer>();
